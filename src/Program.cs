@@ -14,6 +14,10 @@ using System.Windows.Forms;
 using System.Security.Cryptography;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Linq;
+using System.Diagnostics;
+using System.Threading;
+using System.Web.Script.Serialization;
 
 namespace LandaNex
 {
@@ -58,6 +62,71 @@ namespace LandaNex
                 if (s == null) return null;
                 MemoryStream ms = new MemoryStream(); s.CopyTo(ms); return ms.ToArray();
             }
+        }
+    }
+
+    // The launcher window. Its file check starts when shown, as BeginInvoke needs the handle.
+    internal class LauncherForm : Form
+    {
+        internal bool Ready;
+        internal string Status = "0%";
+        Hot[] hots;
+
+        public LauncherForm()
+        {
+            Text = Program.Title + " " + Program.Version;
+            ClientSize = new Size(800, 450);
+            BackgroundImage = Program.Resource("background.png");
+            hots = new[] { H(20, "Website", () => Process.Start(Program.Site)), H(150, "Discord", () => Process.Start(Program.Discord)), H(660, "Play", Play) };
+            MouseClick += (s, e) => { foreach (Hot h in hots) if (h.R.Contains(e.Location)) h.Click(); };
+            Shown += (s, e) => new Thread(Check) { IsBackground = true }.Start();
+        }
+
+        static Hot H(int x, string id, Action click) { return new Hot { R = new Rectangle(x, 400, 120, 30), Id = id, Click = click }; }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            foreach (Hot h in hots)
+            {
+                e.Graphics.FillRectangle(h.Id == "Play" && !Ready ? Brushes.Gray : Brushes.SteelBlue, h.R);
+                e.Graphics.DrawString(h.Id, Font, Brushes.White, h.R.Location);
+            }
+            e.Graphics.DrawString(Status, Font, Brushes.White, 20, 370);
+        }
+
+        void Say(string status) { BeginInvoke((Action)(() => { Status = status; Invalidate(); })); }
+
+        void Check()
+        {
+            try
+            {
+                Uri list = new Uri((Environment.GetEnvironmentVariable("LANDANEX_DOWNLOADS") ?? Program.Downloads) + "/files.json");
+                WebClient web = new WebClient();
+                List<GameFile> files = new JavaScriptSerializer().Deserialize<List<GameFile>>(web.DownloadString(list));
+                long total = files.Sum(f => f.size), done = 0;
+                foreach (GameFile f in files)
+                {
+                    Say(done * 100 / Math.Max(total, 1) + "% " + f.path);
+                    if (!File.Exists(f.path) || Hash(f.path) != f.md5.ToUpper())
+                    {
+                        new FileInfo(f.path).Directory.Create();
+                        web.DownloadFile(new Uri(list, f.url), f.path);
+                    }
+                    done += f.size;
+                }
+                Ready = true; Say("Ready to play");
+            }
+            catch (Exception e) { Say(e.Message); }
+        }
+
+        static string Hash(string path) { using (Stream s = File.OpenRead(path)) return BitConverter.ToString(MD5.Create().ComputeHash(s)).Replace("-", ""); }
+
+        internal void Play()
+        {
+            if (!Ready) return;
+            File.WriteAllText("realmlist.wtf", "set realmlist " + Program.Realm);
+            Process.Start(Program.GameExe);
+            Close();
         }
     }
 
