@@ -78,18 +78,18 @@ namespace LandaNex
             ClientSize = new Size(800, 450);
             BackgroundImage = Program.Resource("background.png");
             hots = new[] { H(20, "Website", () => Process.Start(Program.Site)), H(150, "Discord", () => Process.Start(Program.Discord)), H(660, "Play", Play) };
-            MouseClick += (s, e) => { foreach (Hot h in hots) if (h.R.Contains(e.Location)) h.Click(); };
+            MouseClick += (s, e) => { foreach (Hot h in hots) if (h.Bounds.Contains(e.Location)) h.Click(); };
             Shown += (s, e) => new Thread(Check) { IsBackground = true }.Start();
         }
 
-        static Hot H(int x, string id, Action click) { return new Hot { R = new Rectangle(x, 400, 120, 30), Id = id, Click = click }; }
+        static Hot H(int x, string id, Action click) { return new Hot { Bounds = new Rectangle(x, 400, 120, 30), Id = id, Click = click }; }
 
         protected override void OnPaint(PaintEventArgs e)
         {
             foreach (Hot h in hots)
             {
-                e.Graphics.FillRectangle(h.Id == "Play" && !Ready ? Brushes.Gray : Brushes.SteelBlue, h.R);
-                e.Graphics.DrawString(h.Id, Font, Brushes.White, h.R.Location);
+                e.Graphics.FillRectangle(h.Id == "Play" && !Ready ? Brushes.Gray : Brushes.SteelBlue, h.Bounds);
+                e.Graphics.DrawString(h.Id, Font, Brushes.White, h.Bounds.Location);
             }
             e.Graphics.DrawString(Status, Font, Brushes.White, 20, 370);
         }
@@ -132,6 +132,6 @@ namespace LandaNex
 
     internal class NewsItem { public string Badge, Title, Date, Url, Thumb; public Image Image; }
     internal class Slide { public Image Image; public string Kicker, Title, Text, Url; }
-    internal class Hot { public Rectangle R; public Action Click; public string Id; }
+    internal class Hot { public Rectangle Bounds; public Action Click; public string Id; }
     internal class GameFile { public string path, md5, url; public long size; }
 }
